@@ -1,0 +1,7 @@
+namespace EvreVex.Vcp.MessageService.AppNotifications;
+
+public enum AppNotificationStatus
+{
+    Pending,
+    Processing,
+}

@@ -1,0 +1,15 @@
+using System;
+using Verto.Vcp.Domain.Entities;
+
+namespace EvreVex.Vcp.MessageService.AppNotifications;
+
+public class AppNotificationUser : IEntity<Guid>
+{
+    public Guid Id { get; set; }
+
+    public Guid AppNotificationId { get; set; }
+
+    public AppNotificationUserStatus Status { get; set; }
+
+    public DateTime CreationTime { get; set; } = DateTime.Now;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Verto.Vcp.Domain.Repositories;
+
+namespace EvreVex.Vcp.MessageService.Chat;
+
+public interface IUserChatSettingRepository : IRepository<UserChatSetting, long>
+{
+    Task<UserChatSetting> FindByUserIdAsync(Guid userId, CancellationToken cancellationToken = default);
+
+    Task<bool> UserHasOpendImAsync(Guid userId, CancellationToken cancellationToken = default);
+}

@@ -1,0 +1,11 @@
+using System;
+using Verto.Vcp.Domain.Entities;
+
+namespace EvreVex.Vcp.MessageService.Chat;
+
+public class UserChatSetting : IEntity<long>
+{
+    public long Id { get; set; }
+
+    public Guid UserId { get; set; }
+}

@@ -1,0 +1,7 @@
+using Verto.Vcp.EntityFrameworkCore;
+
+namespace EvreVex.Vcp.MessageService.EntityFrameworkCore;
+
+public interface IMessageServiceDbContext : IEfCoreDbContext
+{
+}

@@ -1,0 +1,7 @@
+namespace EvreVex.Vcp.MessageService.NotificationSends;
+
+public enum NotificationSendStatus
+{
+    Pending,
+    Processing,
+}

@@ -1,0 +1,20 @@
+// Stand-in for the Verto.Vcp framework's unit of work: hands out one DbContext, and the caller saves it.
+using System.Threading.Tasks;
+
+namespace Verto.Vcp.EntityFrameworkCore;
+
+public class SingleDbContextProvider<TDbContext> : IDbContextProvider<TDbContext>
+    where TDbContext : IEfCoreDbContext
+{
+    private readonly TDbContext _dbContext;
+
+    public SingleDbContextProvider(TDbContext dbContext)
+    {
+        _dbContext = dbContext;
+    }
+
+    public Task<TDbContext> GetDbContextAsync()
+    {
+        return Task.FromResult(_dbContext);
+    }
+}
