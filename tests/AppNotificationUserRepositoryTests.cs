@@ -92,11 +92,13 @@ public class AppNotificationUserRepositoryTests
         var newest = User(AppNotificationUserStatus.Failed, 2);
         db.Add(User(AppNotificationUserStatus.Failed), newest, User(AppNotificationUserStatus.Pending, 1), User(AppNotificationUserStatus.Pending, 3, Guid.NewGuid()));
 
-        var page = await db.AppNotificationUsers.GetListByAppNotificationIdAsync(NotificationId, AppNotificationUserStatus.Failed, "CreationTime", 0, 1);
+        var page = await db.AppNotificationUsers.GetListByAppNotificationIdAsync(NotificationId, AppNotificationUserStatus.Failed, "CreationTime desc", 0, 1);
 
         Assert.Equal(newest.Id, Assert.Single(page).Id);
         Assert.Equal(2, await db.AppNotificationUsers.GetCountByAppNotificationIdAsync(NotificationId, AppNotificationUserStatus.Failed));
         Assert.Equal(3, await db.AppNotificationUsers.GetCountByAppNotificationIdAsync(NotificationId));
+        Assert.Equal(new[] { AppNotificationUserStatus.Pending, AppNotificationUserStatus.Failed, AppNotificationUserStatus.Failed },
+            (await db.AppNotificationUsers.GetListByAppNotificationIdAsync(NotificationId, sorting: "Status")).Select(x => x.Status));
         foreach (var sorting in new[] { null, " " })
         {
             var list = await db.AppNotificationUsers.GetListByAppNotificationIdAsync(NotificationId, sorting: sorting);

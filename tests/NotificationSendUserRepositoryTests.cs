@@ -39,11 +39,13 @@ public class NotificationSendUserRepositoryTests
         var newest = User(NotificationSendUserStatus.Failed, 2);
         db.Add(User(NotificationSendUserStatus.Failed), newest, User(NotificationSendUserStatus.Pending, 1), User(NotificationSendUserStatus.Pending, 3, Guid.NewGuid()));
 
-        var page = await db.NotificationSendUsers.GetListByNotificationSendIdAsync(SendId, NotificationSendUserStatus.Failed, "CreationTime", 0, 1);
+        var page = await db.NotificationSendUsers.GetListByNotificationSendIdAsync(SendId, NotificationSendUserStatus.Failed, "CreationTime desc", 0, 1);
 
         Assert.Equal(newest.Id, Assert.Single(page).Id);
         Assert.Equal(2, await db.NotificationSendUsers.GetCountByNotificationSendIdAsync(SendId, NotificationSendUserStatus.Failed));
         Assert.Equal(3, await db.NotificationSendUsers.GetCountByNotificationSendIdAsync(SendId));
+        Assert.Equal(new[] { NotificationSendUserStatus.Pending, NotificationSendUserStatus.Failed, NotificationSendUserStatus.Failed },
+            (await db.NotificationSendUsers.GetListByNotificationSendIdAsync(SendId, sorting: "Status")).Select(x => x.Status));
         foreach (var sorting in new[] { null, " " })
         {
             var list = await db.NotificationSendUsers.GetListByNotificationSendIdAsync(SendId, sorting: sorting);

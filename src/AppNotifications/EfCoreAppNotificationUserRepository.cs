@@ -199,7 +199,7 @@ public class EfCoreAppNotificationUserRepository
         // ä¼å å¤çå¸¸è§çæåºå­æ®µ
         return sorting.ToLower() switch
         {
-            _ => query.OrderByDescending(x => x.CreationTime)
+            _ => query.OrderBy(sorting)
         };
     }
 }

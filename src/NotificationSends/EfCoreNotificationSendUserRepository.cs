@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Dynamic.Core;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
@@ -107,6 +108,6 @@ public class EfCoreNotificationSendUserRepository
             return query.OrderByDescending(x => x.CreationTime);
         }
 
-        return query.OrderByDescending(x => x.CreationTime);
+        return query.OrderBy(sorting);
     }
 }
