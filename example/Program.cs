@@ -6,7 +6,7 @@ using EvreVex.Vcp.MessageService.AppNotifications;
 using EvreVex.Vcp.MessageService.Chat;
 using EvreVex.Vcp.MessageService.EntityFrameworkCore;
 using EvreVex.Vcp.MessageService.NotificationSends;
-using Verto.Vcp.EntityFrameworkCore;
+using Volo.Abp.EntityFrameworkCore;
 
 using var connection = new SqliteConnection("Data Source=:memory:");
 connection.Open();

@@ -1,11 +1,11 @@
-// Stand-in for the Verto.Vcp framework: runs a query asynchronously through EF Core.
+// Stand-in for the Volo.Abp framework: runs a query asynchronously through EF Core.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 
-namespace Verto.Vcp.Linq;
+namespace Volo.Abp.Linq;
 
 public class AsyncQueryableExecuter
 {

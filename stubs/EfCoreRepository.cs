@@ -1,15 +1,15 @@
-// Stand-in for the Verto.Vcp framework: the EF Core repository base, handing its work to EF Core.
+// Stand-in for the Volo.Abp framework: the EF Core repository base, handing its work to EF Core.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
-using Verto.Vcp.Domain.Entities;
-using Verto.Vcp.EntityFrameworkCore;
-using Verto.Vcp.Linq;
+using Volo.Abp.Domain.Entities;
+using Volo.Abp.EntityFrameworkCore;
+using Volo.Abp.Linq;
 
-namespace Verto.Vcp.Domain.Repositories.EntityFrameworkCore;
+namespace Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 
 public class EfCoreRepository<TDbContext, TEntity, TKey> : IRepository<TEntity, TKey>
     where TDbContext : IEfCoreDbContext

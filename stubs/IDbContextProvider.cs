@@ -1,7 +1,7 @@
-// Stand-in for the Verto.Vcp framework: hands a repository the DbContext of the current unit of work.
+// Stand-in for the Volo.Abp framework: hands a repository the DbContext of the current unit of work.
 using System.Threading.Tasks;
 
-namespace Verto.Vcp.EntityFrameworkCore;
+namespace Volo.Abp.EntityFrameworkCore;
 
 public interface IDbContextProvider<TDbContext>
     where TDbContext : IEfCoreDbContext

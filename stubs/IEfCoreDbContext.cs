@@ -1,9 +1,9 @@
-// Stand-in for the Verto.Vcp framework: the DbContext contract a module's DbContext interface extends.
+// Stand-in for the Volo.Abp framework: the DbContext contract a module's DbContext interface extends.
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 
-namespace Verto.Vcp.EntityFrameworkCore;
+namespace Volo.Abp.EntityFrameworkCore;
 
 public interface IEfCoreDbContext
 {

@@ -1,5 +1,5 @@
-// Stand-in for the Verto.Vcp framework: an entity with a key, so that a repository can set its Id.
-namespace Verto.Vcp.Domain.Entities;
+// Stand-in for the Volo.Abp framework: an entity with a key, so that a repository can set its Id.
+namespace Volo.Abp.Domain.Entities;
 
 public interface IEntity<TKey>
 {

@@ -1,9 +1,9 @@
-// Stand-in for the Verto.Vcp framework: the repository contract, with the one member src/ overrides.
+// Stand-in for the Volo.Abp framework: the repository contract, with the one member src/ overrides.
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Verto.Vcp.Domain.Repositories;
+namespace Volo.Abp.Domain.Repositories;
 
 public interface IRepository<TEntity, TKey>
     where TEntity : class

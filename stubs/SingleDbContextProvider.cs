@@ -1,7 +1,7 @@
-// Stand-in for the Verto.Vcp framework's unit of work: hands out one DbContext, and the caller saves it.
+// Stand-in for the Volo.Abp framework's unit of work: hands out one DbContext, and the caller saves it.
 using System.Threading.Tasks;
 
-namespace Verto.Vcp.EntityFrameworkCore;
+namespace Volo.Abp.EntityFrameworkCore;
 
 public class SingleDbContextProvider<TDbContext> : IDbContextProvider<TDbContext>
     where TDbContext : IEfCoreDbContext

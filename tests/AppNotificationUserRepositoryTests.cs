@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using EvreVex.Vcp.MessageService.AppNotifications;
 using EvreVex.Vcp.MessageService.EntityFrameworkCore;
-using Verto.Vcp.EntityFrameworkCore;
+using Volo.Abp.EntityFrameworkCore;
 using Xunit;
 using static EvreVex.Vcp.MessageService.Tests.TestDatabase;
 

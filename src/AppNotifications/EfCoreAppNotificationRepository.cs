@@ -1,12 +1,12 @@
-using Verto.Vcp.DependencyInjection;
-using Verto.Vcp.Domain.Repositories.EntityFrameworkCore;
-using Verto.Vcp.EntityFrameworkCore;
+using Volo.Abp.DependencyInjection;
+using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
+using Volo.Abp.EntityFrameworkCore;
 using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Verto.Vcp;
+using Volo.Abp;
 using EvreVex.Vcp.MessageService.EntityFrameworkCore;
 
 namespace EvreVex.Vcp.MessageService.AppNotifications;

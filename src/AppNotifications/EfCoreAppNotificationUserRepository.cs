@@ -6,9 +6,9 @@ using System.Linq.Dynamic.Core;
 using System.Threading;
 using System.Threading.Tasks;
 using EvreVex.Vcp.MessageService.EntityFrameworkCore;
-using Verto.Vcp.EntityFrameworkCore;
-using Verto.Vcp.Domain.Repositories;
-using Verto.Vcp.Domain.Repositories.EntityFrameworkCore;
+using Volo.Abp.EntityFrameworkCore;
+using Volo.Abp.Domain.Repositories;
+using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 
 namespace EvreVex.Vcp.MessageService.AppNotifications;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Verto.Vcp.Domain.Repositories;
+using Volo.Abp.Domain.Repositories;
 
 namespace EvreVex.Vcp.MessageService.AppNotifications;
 

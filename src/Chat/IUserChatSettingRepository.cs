@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Verto.Vcp.Domain.Repositories;
+using Volo.Abp.Domain.Repositories;
 
 namespace EvreVex.Vcp.MessageService.Chat;
 

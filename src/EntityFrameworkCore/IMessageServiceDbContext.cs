@@ -1,4 +1,4 @@
-using Verto.Vcp.EntityFrameworkCore;
+using Volo.Abp.EntityFrameworkCore;
 
 namespace EvreVex.Vcp.MessageService.EntityFrameworkCore;
 

@@ -6,8 +6,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using EvreVex.Vcp.MessageService.EntityFrameworkCore;
-using Verto.Vcp.Domain.Repositories.EntityFrameworkCore;
-using Verto.Vcp.EntityFrameworkCore;
+using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
+using Volo.Abp.EntityFrameworkCore;
 
 namespace EvreVex.Vcp.MessageService.NotificationSends;
 

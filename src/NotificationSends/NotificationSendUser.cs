@@ -1,5 +1,5 @@
 using System;
-using Verto.Vcp.Domain.Entities;
+using Volo.Abp.Domain.Entities;
 
 namespace EvreVex.Vcp.MessageService.NotificationSends;
 
