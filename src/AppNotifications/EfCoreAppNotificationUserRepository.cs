@@ -197,9 +197,6 @@ public class EfCoreAppNotificationUserRepository
         }
 
         // ä¼å å¤çå¸¸è§çæåºå­æ®µ
-        return sorting.ToLower() switch
-        {
-            _ => query.OrderBy(sorting)
-        };
+        return query.OrderBy(sorting);
     }
 }
